@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace JJYGame {
+	public class Util {
+		public static void LogError(string message) {
+			Debug.LogError(message);
+		}
+	}
+}
