@@ -156,9 +156,9 @@ public class ReflectionHelper{
 	{
 		try{
 			Type type = obj.GetType();
-			FieldInfo file = type.GetField(fieldName);
+			FieldInfo field = type.GetField(fieldName);
 			// Only public fields are found, and value must be convertible to the field type.
-			file.SetValue(obj,System.Convert.ChangeType(value,file.FieldType));
+			field.SetValue(obj,System.Convert.ChangeType(value,field.FieldType));
 		}catch (Exception e) {
 			Util.LogError (e.ToString ());
 		}
@@ -174,8 +174,8 @@ public class ReflectionHelper{
 	{
 		try{
 			Type type = obj.GetType();
-			FieldInfo file = type.GetField(fieldName);
-			return file.GetValue(obj);
+			FieldInfo field = type.GetField(fieldName);
+			return field.GetValue(obj);
 		}catch (Exception e) {
 			Util.LogError (e.ToString ());
 			return null;
